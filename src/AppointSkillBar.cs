@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class AppointSkillBar : SkillBar
+{
+    internal override void InitCallBack(int i, SkillBarItem si)
+    {
+        if (i < 11)
+        {
+            si.SetSkillName((Eu_SkillName)(6 + i), Eu_SkillFireType.Appoint);
+            item_list[i] = si;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ImmediateSkillBar : SkillBar
+{
+    internal override void InitCallBack(int i,SkillBarItem si)
+    {
+        si.SetSkillName((Eu_SkillName)(i+1),Eu_SkillFireType.Immediate);
+        item_list[i] = si;
+    }
+}

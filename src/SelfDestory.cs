@@ -1,0 +1,8 @@
+/*
+ * Declares an empty component with no fields or behaviour of its own.
+ */
+using UnityEngine;
+
+public class SelfDestory : MonoBehaviour
+{
+}

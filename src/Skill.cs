@@ -1,0 +1,5 @@
+public class Skill
+{
+    public int ID;
+    public Eu_SkillFireType fire_type;
+}
