@@ -67,7 +67,7 @@ public class MainView : BaseView
     {
         Eu_SkillFireType fire_type = ConfigManager.Instance.GetSkillFireType(name);
 
-        if (fire_type == Eu_SkillFireType.PICK)
+        if (fire_type == Eu_SkillFireType.Appoint)
             AppointSkillBar.AddSkill(name);
         else
             ImmediateSkillBar.AddSkill(name);

@@ -1,0 +1,99 @@
+// Stand-in for UnityEngine.EventSystems: EventSystem.current and its UI raycast, pointer event data, the pointer
+// handler interfaces (PlayerLoop dispatches them) and EventTrigger.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+
+    public abstract class UIBehaviour : MonoBehaviour { }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public Vector2 position;
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject;
+    }
+
+    public class EventSystem : MonoBehaviour
+    {
+        public static EventSystem current;
+
+        void OnEnable() => current = this;
+
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            foreach (GameObject g in Raycast(eventData.position))
+                raycastResults.Add(new RaycastResult { gameObject = g });
+        }
+
+        // Enabled raycast-target Graphics under a Canvas whose rect holds the point, topmost (drawn last) first.
+        internal static List<GameObject> Raycast(Vector2 point)
+        {
+            var hits = new List<GameObject>();
+            foreach (GameObject o in PlayerLoop.objects.ToArray())
+                if (o.transform.parent == null && !o.destroyed)
+                    Collect(o.transform, point, false, hits);
+            hits.Reverse();
+            return hits;
+        }
+
+        static void Collect(Transform t, Vector2 point, bool underCanvas, List<GameObject> hits)
+        {
+            GameObject g = t.gameObject;
+            if (!g.activeSelf)
+                return;
+            underCanvas |= g.GetComponent<Canvas>() != null;
+            foreach (Component c in g.components)
+                if (underCanvas && c is Graphic gr && gr.live && gr.raycastTarget && gr.rectTransform.WorldRect().Contains(point))
+                {
+                    hits.Add(g);
+                    break;
+                }
+            foreach (Transform child in t.children)
+                Collect(child, point, underCanvas, hits);
+        }
+    }
+
+    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+
+    // Carries the pointer down and up to the callbacks of its entries.
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        public List<Entry> triggers = new List<Entry>();
+
+        public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (Entry e in triggers.ToArray())
+                if (e.eventID == id)
+                    e.callback.Invoke(eventData);
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
+        public virtual void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
+    }
+}

@@ -1,0 +1,35 @@
+// Stand-in for UnityEngine.Events: UnityEvent with listeners added in code (Instantiate copies them onto the copy).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent
+    {
+        List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => listeners.Add(call);
+
+        public void Invoke()
+        {
+            foreach (UnityAction a in listeners.ToArray())
+                a();
+        }
+    }
+
+    public class UnityEvent<T0>
+    {
+        List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> a in listeners.ToArray())
+                a(arg0);
+        }
+    }
+}
