@@ -509,6 +509,8 @@ public class SkillAttr
 
             if (temp_level > level)
             { level = temp_level; }
+            // float error leaves 7 levels as 7.0000x, which would round up to 8
+            level = (float)System.Math.Round(level, 3);
 
             if (level - (int)level == 0)
             {
