@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-static partial class SceneLoader
+public static partial class SceneLoader
 {
     static void BuildWorld(Transform holder, List<GameObject> prefabs)
     {

@@ -10,7 +10,6 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; private set; } = Step;
-        public static float unscaledDeltaTime => Step;
         static double now, real;
 
         public static float time => (float)now;
