@@ -2,8 +2,9 @@
  * The game's start, in place of the scene file: builds the scene objects, the UI prefabs and the
  * scene's wiring under the names the code looks up; the field half is BuildWorld in
  * SceneLoader_World.cs. Prefabs sit under a hidden "Prefabs" object and GameObjectPool copies
- * them. Art is blank placeholders named after what they show. UI positions are screen pixels
- * (1280x720); only elements that are clicked, dragged or raycast get a position and size.
+ * them. Art is blank placeholders named after what they show. The UI is laid out in pixels of a
+ * 1280x720 screen on a camera canvas, which fills the UI camera's view as Unity scales one; only
+ * elements that are clicked, dragged or raycast get a position and size.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -32,15 +33,18 @@ public static partial class SceneLoader
         new GameObject("Layer");
 
         GameObject ui_camera = new GameObject("UICamera");
-        ui_camera.transform.position = new Vector3(CenterX, CenterY, -10);
+        ui_camera.transform.position = new Vector3(0, 0, -10);
         Camera ui_cam = ui_camera.AddComponent<Camera>();
         ui_cam.orthographic = true;
-        ui_cam.orthographicSize = CenterY;
+        ui_cam.orthographicSize = 5;
 
+        // Centred on its camera and scaled so that its 720 pixels of height fill the camera's view.
         GameObject canvas_go = new GameObject("Canvas", typeof(RectTransform));
         Canvas canvas = canvas_go.AddComponent<Canvas>();
         canvas.worldCamera = ui_cam;
-        canvas_go.transform.position = new Vector3(CenterX, CenterY, 0);
+        canvas_go.transform.position = new Vector3(0, 0, 0);
+        float canvas_scale = 2 * ui_cam.orthographicSize / (CenterY * 2);
+        canvas_go.transform.localScale = new Vector3(canvas_scale, canvas_scale, 1);
         ((RectTransform)canvas_go.transform).sizeDelta = new Vector2(CenterX * 2, CenterY * 2);
         loader.UICanvas = canvas;
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's Camera (orthographic, over the fixed 1280 x 720 screen), Canvas (a root canvas spans the
-// screen, so UI positions are screen positions) and RectTransformUtility.
+// screen, so its world units are screen pixels; one with a worldCamera is placed and scaled into that camera's view
+// by the scene, and the pointer's screen point reaches it through that camera) and RectTransformUtility.
 namespace UnityEngine
 {
     public class Camera : Behaviour
@@ -44,6 +45,9 @@ namespace UnityEngine
             r.sizeDelta = new Vector2(Screen.width, Screen.height);
             r.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         }
+
+        internal Vector2 ScreenToWorld(Vector2 screen) => worldCamera == null ? screen : (Vector2)worldCamera.ScreenToWorldPoint(screen);
+        internal Vector2 WorldToScreen(Vector3 world) => worldCamera == null ? world : (Vector2)worldCamera.WorldToScreenPoint(world);
     }
 
     public static class RectTransformUtility

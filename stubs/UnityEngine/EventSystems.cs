@@ -43,31 +43,35 @@ namespace UnityEngine.EventSystems
                 raycastResults.Add(new RaycastResult { gameObject = g });
         }
 
-        // Enabled raycast-target Graphics under a Canvas whose rect holds the point, topmost (drawn last) first.
-        internal static List<GameObject> Raycast(Vector2 point)
+        // Enabled raycast-target Graphics under a Canvas whose rect holds the screen point (taken into the world
+        // through the canvas' camera), topmost (drawn last) first.
+        internal static List<GameObject> Raycast(Vector2 screen)
         {
             var hits = new List<GameObject>();
             foreach (GameObject o in PlayerLoop.objects.ToArray())
                 if (o.transform.parent == null && !o.destroyed)
-                    Collect(o.transform, point, false, hits);
+                    Collect(o.transform, screen, null, hits);
             hits.Reverse();
             return hits;
         }
 
-        static void Collect(Transform t, Vector2 point, bool underCanvas, List<GameObject> hits)
+        // point: the screen point in the world of the canvas above t, null while no canvas is above.
+        static void Collect(Transform t, Vector2 screen, Vector2? point, List<GameObject> hits)
         {
             GameObject g = t.gameObject;
             if (!g.activeSelf)
                 return;
-            underCanvas |= g.GetComponent<Canvas>() != null;
+            Canvas canvas = g.GetComponent<Canvas>();
+            if (point == null && canvas != null)
+                point = canvas.ScreenToWorld(screen);
             foreach (Component c in g.components)
-                if (underCanvas && c is Graphic gr && gr.live && gr.raycastTarget && gr.rectTransform.WorldRect().Contains(point))
+                if (point != null && c is Graphic gr && gr.live && gr.raycastTarget && gr.rectTransform.WorldRect().Contains(point.Value))
                 {
                     hits.Add(g);
                     break;
                 }
             foreach (Transform child in t.children)
-                Collect(child, point, underCanvas, hits);
+                Collect(child, screen, point, hits);
         }
     }
 

@@ -310,9 +310,14 @@ namespace UnityEngine
                 Run<IPointerClickHandler>(p, h => h.OnPointerClick(Data()));
         }
 
+        // The screen point at the element's centre, through the camera of the root canvas above it.
         public static Vector2 Centre(GameObject ui)
         {
-            return ui.transform is RectTransform r ? r.TransformPoint(r.rect.center) : ui.transform.position;
+            Vector3 world = ui.transform is RectTransform r ? r.TransformPoint(r.rect.center) : ui.transform.position;
+            Canvas canvas = null;
+            for (Transform t = ui.transform; t != null; t = t.parent)
+                canvas = t.GetComponent<Canvas>() ?? canvas;
+            return canvas == null ? world : canvas.WorldToScreen(world);
         }
 
         static PointerEventData Data() => new PointerEventData(EventSystem.current) { position = Input.mousePosition };

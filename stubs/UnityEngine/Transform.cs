@@ -180,7 +180,7 @@ namespace UnityEngine
             set { Vector2 r = Reference(); ap = new Vector3(value.x - r.x, value.y - r.y, value.z); }
         }
 
-        // The rect in world (= screen) units, as an axis-aligned box.
+        // The rect in world units, as an axis-aligned box.
         internal Rect WorldRect()
         {
             Rect r = rect;

@@ -68,7 +68,7 @@ public class StageTests
         LifeBar[] bars = Object.FindObjectsOfType<LifeBar>();
         Assert.NotEmpty(bars); // each on a living enemy, showing its HP, where it is
         Assert.All(bars, b => Assert.True(b.Target != null && b.Target.gameObject.activeSelf && b.Bar.value == (float)b.Target.HP / b.Target.Max_HP
-            && Vector3.Distance(GameLoader.Instance.WorldToUI(b.Target.LifeBarPos.position), b.transform.position) < 8));
+            && Vector3.Distance(GameLoader.Instance.WorldToUI(b.Target.LifeBarPos.position), b.transform.position) < 0.1f));
 
         Assert.True(Field.Until(() => Field.Coins > 100, 15), "a killed enemy pays");
         Assert.Equal(0, (Field.Coins - 100) % ConfigManager.Instance.EnemyCoin);

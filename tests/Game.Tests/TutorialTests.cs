@@ -38,7 +38,7 @@ public class TutorialTests
         look = Field.Look();
         Assert.Contains("MainView/ShowPart/ImmediateMask", look);
         Assert.DoesNotContain("AppointMask", look);
-        Assert.True(TapFinger(30));
+        Assert.True(TapFinger(3), "the RockSpine finger takes a tap within 3 s");
         Vector3 p = Field.Enemies.OrderBy(e => e.transform.position.x).First().transform.position;
         GameRun.Run("press MainView/ShowPart/AppointSkillBar/RockSpine", "move " + Field.At(p), "up");
         Assert.Contains("AppointSkillBar/RockSpine/Number: \"0\"", Field.Look());
