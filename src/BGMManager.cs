@@ -29,6 +29,7 @@ public class BGMManager : MonoBehaviour
     public void StopPlayFade(bool Mark = false)
     {
         StopAllCoroutines();
+        fadeing = false;
         if (!this.gameObject.activeSelf)
         {
             return;

@@ -184,7 +184,7 @@ public static class ViewManager
         {
             if (invokeTime == 0)
             {
-                c.Close(null, 0, 0.6f);
+                c.Close(null, 0, selfDestroyTime);
                 CloseCallBack();
             }
             else

@@ -85,6 +85,8 @@ public class CfgView : BaseView
         bool a = diff == 0;
         DToggle[0].isOn = a;
         DToggle[1].isOn = !a;
+        DToggle[0].onValueChanged.RemoveListener(OnToggleChangeA);
+        DToggle[1].onValueChanged.RemoveListener(OnToggleChangeB);
         DToggle[0].onValueChanged.AddListener(OnToggleChangeA);
         DToggle[1].onValueChanged.AddListener(OnToggleChangeB);
 

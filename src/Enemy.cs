@@ -387,7 +387,7 @@ public class Enemy : MonoBehaviour
 
         float rate = 2f - speed;
         ani.speed = rate;
-        MoveSpeed = rate;
+        MoveSpeed = MoveSpeedRecord * rate;
     }
 
     public void RecoverFromSlowDown()
@@ -400,8 +400,8 @@ public class Enemy : MonoBehaviour
 
     void Flash()
     {
-        StopCoroutine(DoFlash());
-        StartCoroutine(DoFlash());
+        StopCoroutine("DoFlash");
+        StartCoroutine("DoFlash");
     }
 
     IEnumerator DoFlash()

@@ -88,6 +88,7 @@ public class GameObjectPool : MonoBehaviour
         if (NoReturn)
         {
             Destroy(go);
+            return;
         }
         go.SetActive(false);
         go.transform.SetParent(transform);

@@ -186,6 +186,7 @@ public class MenuView : BaseView
             FlushEquipGrid();
 
         LanguageOption.SetActive(false);
+        FlagButton.onClick.RemoveListener(OnFlagClick);
         FlagButton.onClick.AddListener(OnFlagClick);
         int lang_number = PlayerData.Instance.GetPlayerData(Eu_PlayerData.Language);
         FlagButton.GetComponent<Image>().sprite = Flags[lang_number];

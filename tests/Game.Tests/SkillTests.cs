@@ -122,7 +122,7 @@ public class SkillTests
         Enemy a = Field.Put("enemy01", 2, 3), far = Field.Put("enemy01", 0, 10);
         Cast("SlowDown", a.transform.position);
         GameRun.Run("wait 0.2");
-        Assert.Equal(2 - EnemyManager.SlowDownEffect, a.MoveSpeed, 3);
+        Assert.Equal(1.2f * (2 - EnemyManager.SlowDownEffect), a.MoveSpeed, 3); // its own speed, slowed
         Assert.Equal(1.2f, far.MoveSpeed);
 
         Cast("BladeStome", a.transform.position);
