@@ -62,9 +62,8 @@ public class DragItem : MonoBehaviour
 
         transform.localPosition = position;
         //检测碰撞
-        Vector2 position2 = Input.mousePosition;
         PointerEventData eventData = new PointerEventData(EventSystem.current);
-        eventData.position = new Vector2(position2.x, position2.y);
+        eventData.position = Input.mousePosition;
         List<RaycastResult> results = new List<RaycastResult>();
         EventSystem.current.RaycastAll(eventData, results);
         // The first SkillGrid among the UI hits becomes the highlighted target, un-highlighting

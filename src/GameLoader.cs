@@ -50,13 +50,12 @@ public class GameLoader : MonoBehaviour
 
 	private void Start()
 	{
-		// A stored TrueGameState of 0 means no win has been recorded yet, so the fixed skill
-		// values 3 and 6 go into the two equip slots.
-		int playerData = PlayerData.Instance.GetPlayerData(Eu_PlayerData.TrueGameState);
-		if (playerData == 0)
+		// A stored TrueGameState of 0 means no win has been recorded yet, so the fixed skills
+		// FastShoot and RockSpine go into the two equip slots.
+		if (PlayerData.Instance.GetPlayerData(Eu_PlayerData.TrueGameState) == 0)
 		{
-			PlayerData.Instance.PlayerDataSetValue(Eu_PlayerData.EquipSkill1, 3);
-			PlayerData.Instance.PlayerDataSetValue(Eu_PlayerData.EquipSkill2, 6);
+			PlayerData.Instance.PlayerDataSetValue(Eu_PlayerData.EquipSkill1, (int)Eu_SkillName.FastShoot);
+			PlayerData.Instance.PlayerDataSetValue(Eu_PlayerData.EquipSkill2, (int)Eu_SkillName.RockSpine);
 		}
 		unlock_skills = ConfigManager.Instance.GetUnlockSkills(false);
 		ViewManager.Open(Eu_ViewName.MenuView);
@@ -66,10 +65,9 @@ public class GameLoader : MonoBehaviour
 	{
 		// Maps the world point to screen pixels with the main camera, then back into the UI canvas
 		// camera's world space, keeping the canvas anchor's z.
-		Vector3 position = Camera.main.WorldToScreenPoint(world_pos);
-		Vector3 vector_c = UICanvas.worldCamera.ScreenToWorldPoint(position);
-		Vector3 result = new Vector3(vector_c.x, vector_c.y, UICanvas.GetComponent<RectTransform>().anchoredPosition3D.z);
-		return result;
+		Vector3 screen_pos = Camera.main.WorldToScreenPoint(world_pos);
+		Vector3 ui_pos = UICanvas.worldCamera.ScreenToWorldPoint(screen_pos);
+		return new Vector3(ui_pos.x, ui_pos.y, UICanvas.GetComponent<RectTransform>().anchoredPosition3D.z);
 	}
 
 	public void AllEnemySpawned()
@@ -86,18 +84,17 @@ public class GameLoader : MonoBehaviour
 		if (!EnemyManager.IsAllEnemyDie && PlayerData.Instance.GetPlayerData(Eu_PlayerData.CurrentGameState) != 0 && ConfigManager.Instance.GetSkillDropOdds())
 		{
 			int skillId = unlock_skills[UnityEngine.Random.Range(0, unlock_skills.Length)];
-			SkillItem component = GameObjectPool.Instance.GetObject("SkillItem").GetComponent<SkillItem>();
-			component.SetSkillId(skillId, pos);
-			dropItemList.Add(component);
+			SkillItem item = GameObjectPool.Instance.GetObject("SkillItem").GetComponent<SkillItem>();
+			item.SetSkillId(skillId, pos);
+			dropItemList.Add(item);
 		}
 	}
 
 	public bool IsSkillUnlock(Eu_SkillName name)
 	{
-		int num = (int)name;
 		for (int i = 0; i < unlock_skills.Length; i++)
 		{
-			if (unlock_skills[i] == num)
+			if (unlock_skills[i] == (int)name)
 			{
 				return true;
 			}
@@ -169,8 +166,8 @@ public class GameLoader : MonoBehaviour
 		// stage spawns normally.
 		if (PlayerData.Instance.GetPlayerData(Eu_PlayerData.CurrentGameState) == 0)
 		{
-			PlayerData.Instance.PlayerDataSetValue(Eu_PlayerData.EquipSkill1, 3);
-			PlayerData.Instance.PlayerDataSetValue(Eu_PlayerData.EquipSkill2, 6);
+			PlayerData.Instance.PlayerDataSetValue(Eu_PlayerData.EquipSkill1, (int)Eu_SkillName.FastShoot);
+			PlayerData.Instance.PlayerDataSetValue(Eu_PlayerData.EquipSkill2, (int)Eu_SkillName.RockSpine);
 			SpawnManager.Instance.State1();
 		}
 		else

@@ -33,35 +33,34 @@ public class InputManager : MonoBehaviour
 		{
 			Vector3 position = Input.mousePosition;
 			position.z = 0f;
-			Vector3 vector = Camera.main.ScreenToWorldPoint(position);
-			vector.z = 0f;
-			MouseDownlAction(vector);
+			Vector3 world_pos = Camera.main.ScreenToWorldPoint(position);
+			world_pos.z = 0f;
+			MouseDownlAction(world_pos);
 		}
 		if (Input.GetMouseButtonUp(0) && MouseUpAction != null)
 		{
-			Vector3 position2 = Input.mousePosition;
-			position2.z = 0f;
-			Vector3 obj = Camera.main.ScreenToWorldPoint(position2);
+			Vector3 position = Input.mousePosition;
+			position.z = 0f;
+			Vector3 world_pos = Camera.main.ScreenToWorldPoint(position);
 			// The release point keeps the camera's z, unlike the held point, which is flattened to
 			// 0.
-			MouseUpAction(obj);
+			MouseUpAction(world_pos);
 		}
 	}
 
 	public bool IsPointerOverUIObject()
 	{
-		Vector2 vector = Input.mousePosition;
 		PointerEventData eventData = new PointerEventData(EventSystem.current);
-		eventData.position = new Vector2(vector.x, vector.y);
-		List<RaycastResult> list = new List<RaycastResult>();
-		EventSystem.current.RaycastAll(eventData, list);
-		if (list.Count > 0)
+		eventData.position = Input.mousePosition;
+		List<RaycastResult> results = new List<RaycastResult>();
+		EventSystem.current.RaycastAll(eventData, results);
+		if (results.Count > 0)
 		{
-			foreach (RaycastResult item in list)
+			foreach (RaycastResult result in results)
 			{
 				// Hits on objects whose name contains "LifeBar" are ignored, so aiming over those
 				// bars still passes through to the skill.
-				if (!item.gameObject.name.Contains("LifeBar"))
+				if (!result.gameObject.name.Contains("LifeBar"))
 				{
 					return true;
 				}

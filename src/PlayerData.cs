@@ -17,35 +17,35 @@ public class PlayerData
 	/// Keys absent here read as 0 in GetPlayerData, but GetDefaultSkillValue throws for them, as
 	/// the dictionary indexer does for missing keys.
 	/// </summary>
-	private Dictionary<Eu_PlayerData, int> default_vlue;
+	private Dictionary<Eu_PlayerData, int> default_value;
 
 	private Dictionary<Eu_PlayerData, List<Action>> notify_list = new Dictionary<Eu_PlayerData, List<Action>>();
 
 	public PlayerData()
 	{
 		Instance = this;
-		default_vlue = new Dictionary<Eu_PlayerData, int>();
-		default_vlue[Eu_PlayerData.ArrowLevel] = 1;
-		default_vlue[Eu_PlayerData.FastShootLevel] = 1;
-		default_vlue[Eu_PlayerData.RockSpineLevel] = 1;
-		default_vlue[Eu_PlayerData.LaserLevel] = 3;
-		default_vlue[Eu_PlayerData.ForceSweepLevel] = 5;
-		default_vlue[Eu_PlayerData.TracerLevel] = 7;
-		default_vlue[Eu_PlayerData.SlowDownLevel] = 9;
-		default_vlue[Eu_PlayerData.FireLevel] = 11;
-		default_vlue[Eu_PlayerData.ArcaneWallLevel] = 13;
-		default_vlue[Eu_PlayerData.ShuRiKenLevel] = 15;
-		default_vlue[Eu_PlayerData.BladeStomeLevel] = 17;
-		default_vlue[Eu_PlayerData.MusicVolume] = 35;
-		default_vlue[Eu_PlayerData.SoundEffVolume] = 100;
-		default_vlue[Eu_PlayerData.Language] = 0;
-		default_vlue[Eu_PlayerData.NOAD] = 0;
-		default_vlue[Eu_PlayerData.Difficulty] = 0;
+		default_value = new Dictionary<Eu_PlayerData, int>();
+		default_value[Eu_PlayerData.ArrowLevel] = 1;
+		default_value[Eu_PlayerData.FastShootLevel] = 1;
+		default_value[Eu_PlayerData.RockSpineLevel] = 1;
+		default_value[Eu_PlayerData.LaserLevel] = 3;
+		default_value[Eu_PlayerData.ForceSweepLevel] = 5;
+		default_value[Eu_PlayerData.TracerLevel] = 7;
+		default_value[Eu_PlayerData.SlowDownLevel] = 9;
+		default_value[Eu_PlayerData.FireLevel] = 11;
+		default_value[Eu_PlayerData.ArcaneWallLevel] = 13;
+		default_value[Eu_PlayerData.ShuRiKenLevel] = 15;
+		default_value[Eu_PlayerData.BladeStomeLevel] = 17;
+		default_value[Eu_PlayerData.MusicVolume] = 35;
+		default_value[Eu_PlayerData.SoundEffVolume] = 100;
+		default_value[Eu_PlayerData.Language] = 0;
+		default_value[Eu_PlayerData.NOAD] = 0;
+		default_value[Eu_PlayerData.Difficulty] = 0;
 	}
 
 	public int GetDefaultSkillValue(Eu_PlayerData data)
 	{
-		return default_vlue[data];
+		return default_value[data];
 	}
 
 	public void StateWin()
@@ -53,19 +53,19 @@ public class PlayerData
 		// CurrentGameState is the stage being played and TrueGameState keeps the highest reached;
 		// a win on stage 2 after reaching 5 makes the current stage 3 and leaves the highest at 5.
 		PlayerDataAddValue(Eu_PlayerData.CurrentGameState, 1);
-		int playerData = GetPlayerData(Eu_PlayerData.CurrentGameState);
-		int playerData2 = GetPlayerData(Eu_PlayerData.TrueGameState);
-		if (playerData > playerData2)
+		int current_state = GetPlayerData(Eu_PlayerData.CurrentGameState);
+		int true_state = GetPlayerData(Eu_PlayerData.TrueGameState);
+		if (current_state > true_state)
 		{
-			PlayerDataSetValue(Eu_PlayerData.TrueGameState, playerData);
+			PlayerDataSetValue(Eu_PlayerData.TrueGameState, current_state);
 		}
 	}
 
-	public void PlayerDataAddValue(Eu_PlayerData data, int chang_num)
+	public void PlayerDataAddValue(Eu_PlayerData data, int change_num)
 	{
-		int playerData = GetPlayerData(data);
-		playerData += chang_num;
-		PlayerDataSetValue(data, playerData);
+		int value = GetPlayerData(data);
+		value += change_num;
+		PlayerDataSetValue(data, value);
 	}
 
 	public void PlayerDataSetValue(Eu_PlayerData data, int num)
@@ -92,21 +92,19 @@ public class PlayerData
 
 	public string GetPlayerDataString(Eu_PlayerDataString data)
 	{
-		string result = PlayerPrefs.GetString(data.ToString());
-		return result;
+		return PlayerPrefs.GetString(data.ToString());
 	}
 
 	public int GetPlayerData(Eu_PlayerData data)
 	{
 		// -1 marks a missing key, so a stored -1 is treated as missing too.
-		int num = PlayerPrefs.GetInt(data.ToString(), -1);
-		if (num == -1)
+		int value = PlayerPrefs.GetInt(data.ToString(), -1);
+		if (value == -1)
 		{
-			num = 0;
-			default_vlue.TryGetValue(data, out num);
-			PlayerDataSetValue(data, num);
+			default_value.TryGetValue(data, out value);
+			PlayerDataSetValue(data, value);
 		}
-		return num;
+		return value;
 	}
 
 	public void NotifyWhenDataChange(Eu_PlayerData data, Action act)
@@ -150,10 +148,8 @@ public class PlayerData
 
 	public int GetUpgradeNeedCoin(Eu_PlayerData data)
 	{
-		int playerData = GetPlayerData(data);
 		// Cost grows by 300 per level above 1: level 1 costs 100 and level 3 costs 700.
-		int result = ((playerData -= 1) * 300 + 100);
-		return result;
+		return (GetPlayerData(data) - 1) * ConfigManager.SkillUpgradeCoinIncrease + ConfigManager.SkillUpgradeBase;
 	}
 
 	public bool Upgrade(Eu_PlayerData data)
@@ -162,14 +158,14 @@ public class PlayerData
 		{
 			return false;
 		}
-		int upgradeNeedCoin = GetUpgradeNeedCoin(data);
-		int playerData = GetPlayerData(Eu_PlayerData.PalyerCoin);
-		if (playerData >= upgradeNeedCoin)
+		int upgrade_need_coin = GetUpgradeNeedCoin(data);
+		int coin = GetPlayerData(Eu_PlayerData.PalyerCoin);
+		if (coin >= upgrade_need_coin)
 		{
 			// Level and coins are written separately, each firing its own listeners; with 500
 			// coins at level 2 the cost is 400, leaving level 3 and 100 coins.
 			PlayerDataAddValue(data, 1);
-			PlayerDataAddValue(Eu_PlayerData.PalyerCoin, -upgradeNeedCoin);
+			PlayerDataAddValue(Eu_PlayerData.PalyerCoin, -upgrade_need_coin);
 			return true;
 		}
 		return false;
@@ -181,9 +177,9 @@ public class PlayerData
 		{
 			return false;
 		}
-		int upgradeNeedCoin = GetUpgradeNeedCoin(data);
-		int playerData = GetPlayerData(Eu_PlayerData.PalyerCoin);
-		if (playerData >= upgradeNeedCoin)
+		int upgrade_need_coin = GetUpgradeNeedCoin(data);
+		int coin = GetPlayerData(Eu_PlayerData.PalyerCoin);
+		if (coin >= upgrade_need_coin)
 		{
 			return true;
 		}
@@ -193,14 +189,13 @@ public class PlayerData
 	public List<Eu_SkillName> GetEquipSkills()
 	{
 		List<Eu_SkillName> list = new List<Eu_SkillName>();
-		// Eu_PlayerData values 2 through 6 are read as equip slots, each holding an Eu_SkillName
-		// value; 0 marks an empty slot and is skipped.
-		for (int i = 2; i <= 6; i++)
+		// Each equip slot holds an Eu_SkillName value; 0 marks an empty slot and is skipped.
+		for (Eu_PlayerData slot = Eu_PlayerData.EquipSkill1; slot <= Eu_PlayerData.EquipSkill5; slot++)
 		{
-			int playerData = GetPlayerData((Eu_PlayerData)i);
-			if (playerData != 0)
+			int skill = GetPlayerData(slot);
+			if (skill != 0)
 			{
-				list.Add((Eu_SkillName)playerData);
+				list.Add((Eu_SkillName)skill);
 			}
 		}
 		return list;

@@ -12,10 +12,10 @@ public class SkillBar : MonoBehaviour
 
 	private void Awake()
 	{
-		item_list = new SkillBarItem[base.transform.childCount];
-		for (int i = 0; i < base.transform.childCount; i++)
+		item_list = new SkillBarItem[transform.childCount];
+		for (int i = 0; i < transform.childCount; i++)
 		{
-			SkillBarItem skillBarItem = base.transform.GetChild(i).GetComponent<SkillBarItem>();
+			SkillBarItem skillBarItem = transform.GetChild(i).GetComponent<SkillBarItem>();
 			if (skillBarItem != null)
 			{
 				InitCallBack(i, skillBarItem);
@@ -34,8 +34,7 @@ public class SkillBar : MonoBehaviour
 
 	public void AddSkill(Eu_SkillName name)
 	{
-		SkillBarItem[] array = item_list;
-		foreach (SkillBarItem skillBarItem in array)
+		foreach (SkillBarItem skillBarItem in item_list)
 		{
 			if (skillBarItem.SkillName == name)
 			{
@@ -49,8 +48,7 @@ public class SkillBar : MonoBehaviour
 
 	public void ClearAllSkill()
 	{
-		SkillBarItem[] array = item_list;
-		foreach (SkillBarItem skillBarItem in array)
+		foreach (SkillBarItem skillBarItem in item_list)
 		{
 			skillBarItem.ClearSkill();
 		}
@@ -58,8 +56,7 @@ public class SkillBar : MonoBehaviour
 
 	public void RelaseCallBack()
 	{
-		SkillBarItem[] array = item_list;
-		foreach (SkillBarItem skillBarItem in array)
+		foreach (SkillBarItem skillBarItem in item_list)
 		{
 			skillBarItem.RelaseCallBack();
 		}
@@ -67,12 +64,11 @@ public class SkillBar : MonoBehaviour
 
 	public int GetSkillOwnNumber()
 	{
-		int num = 0;
-		SkillBarItem[] array = item_list;
-		foreach (SkillBarItem skillBarItem in array)
+		int number = 0;
+		foreach (SkillBarItem skillBarItem in item_list)
 		{
-			num += skillBarItem.GetSkillNumber();
+			number += skillBarItem.GetSkillNumber();
 		}
-		return num;
+		return number;
 	}
 }

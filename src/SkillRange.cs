@@ -39,7 +39,7 @@ public class SkillRange : MonoBehaviour
 	private void Awake()
 	{
 		Instance = this;
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		RockSpine.gameObject.SetActive(false);
 	}
 
@@ -53,7 +53,7 @@ public class SkillRange : MonoBehaviour
 		Tower.Instance.ChangeShootState(false);
 		// Each ShowRange adds one OnMouseDown subscription, which ActCommon or StateEnd removes.
 		InputManager.Instance.MouseDownlAction += OnMouseDown;
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		switch (name)
 		{
 		case Eu_SkillName.RockSpine:
@@ -87,7 +87,7 @@ public class SkillRange : MonoBehaviour
 			InputManager.Instance.MouseUpAction += ACT_ForceSweep;
 			LineRange.size = new Vector2(25f, skill_range * 1.8f);
 			// ForceSweep is aimed by rotating the line from the origin, not by moving the shape.
-			base.transform.position = Vector3.zero;
+			transform.position = Vector3.zero;
 			break;
 		default:
 			Debug.LogError("尝试使用技能" + name + "失败");
@@ -99,9 +99,9 @@ public class SkillRange : MonoBehaviour
 	{
 		Vector3 position = Input.mousePosition;
 		position.z = 0f;
-		Vector3 vector = Camera.main.ScreenToWorldPoint(position);
-		vector.z = 0f;
-		base.transform.position = vector;
+		Vector3 world_pos = Camera.main.ScreenToWorldPoint(position);
+		world_pos.z = 0f;
+		transform.position = world_pos;
 	}
 
 	private void LimitPos(float range, Vector3 v3, bool y0 = false)
@@ -109,22 +109,22 @@ public class SkillRange : MonoBehaviour
 		// Clamps x to between -7.9 plus range and 11.3 minus range, so the whole shape stays
 		// inside; with range 2, x stays between -5.9 and 9.3. The rectangle skills also pin y to
 		// 0.
-		float num = 11.3f - range;
-		float num2 = -7.9f + range;
-		if (v3.x > num)
+		float max_x = 11.3f - range;
+		float min_x = -7.9f + range;
+		if (v3.x > max_x)
 		{
-			v3.x = num;
+			v3.x = max_x;
 		}
-		if (v3.x < num2)
+		if (v3.x < min_x)
 		{
-			v3.x = num2;
+			v3.x = min_x;
 		}
 		v3.z = 0f;
 		if (y0)
 		{
 			v3.y = 0f;
 		}
-		base.transform.position = v3;
+		transform.position = v3;
 	}
 
 	private void OnMouseDown(Vector3 v3)
@@ -133,7 +133,7 @@ public class SkillRange : MonoBehaviour
 		{
 		case Eu_SkillName.RockSpine:
 			LimitPos(EnemyManager.RockSpineRange, v3);
-			EnemyManager.RangeTrueRed(base.transform.position, skill_range);
+			EnemyManager.RangeTrueRed(transform.position, skill_range);
 			break;
 		case Eu_SkillName.ForceSweep:
 		{
@@ -152,15 +152,15 @@ public class SkillRange : MonoBehaviour
 		}
 		case Eu_SkillName.BladeStome:
 			LimitPos(EnemyManager.BladeStomeRange, v3);
-			EnemyManager.RangeTrueRed(base.transform.position, skill_range);
+			EnemyManager.RangeTrueRed(transform.position, skill_range);
 			break;
 		case Eu_SkillName.SlowDown:
 			LimitPos(EnemyManager.SlowDownRange, v3, true);
-			EnemyManager.RectTrueRed(base.transform.position, skill_range);
+			EnemyManager.RectTrueRed(transform.position, skill_range);
 			break;
 		case Eu_SkillName.ArcaneWall:
 			LimitPos(EnemyManager.ArcaneWallBeatBackRange, v3, true);
-			EnemyManager.RectTrueRed(base.transform.position, skill_range);
+			EnemyManager.RectTrueRed(transform.position, skill_range);
 			break;
 		}
 	}
@@ -168,7 +168,7 @@ public class SkillRange : MonoBehaviour
 	private void BSCommon()
 	{
 		EnemyManager.AllTurnNormal();
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	private void ActCommon()
@@ -184,7 +184,7 @@ public class SkillRange : MonoBehaviour
 		InputManager.Instance.MouseUpAction -= ACT_RockSpine;
 		ActCommon();
 		// Turning the effect off and then on restarts it even if an earlier cast is still active.
-		RockSpine.transform.position = base.transform.position;
+		RockSpine.transform.position = transform.position;
 		RockSpine.gameObject.SetActive(false);
 		RockSpine.gameObject.SetActive(true);
 	}
@@ -194,7 +194,7 @@ public class SkillRange : MonoBehaviour
 		InputManager.Instance.MouseUpAction -= ACT_BladeStome;
 		BSCommon();
 		BladeStome.Init();
-		BladeStome.transform.position = base.transform.position;
+		BladeStome.transform.position = transform.position;
 		BladeStome.gameObject.SetActive(true);
 	}
 
@@ -203,7 +203,7 @@ public class SkillRange : MonoBehaviour
 		InputManager.Instance.MouseUpAction -= ACT_SlownDown;
 		ActCommon();
 		SlowDown.Init();
-		SlowDown.transform.position = base.transform.position;
+		SlowDown.transform.position = transform.position;
 		SlowDown.gameObject.SetActive(true);
 	}
 
@@ -211,7 +211,7 @@ public class SkillRange : MonoBehaviour
 	{
 		InputManager.Instance.MouseUpAction -= ACT_ArcaneWall;
 		ActCommon();
-		ArcaneWall.transform.position = base.transform.position;
+		ArcaneWall.transform.position = transform.position;
 		ArcaneWall.Init();
 	}
 
@@ -222,20 +222,19 @@ public class SkillRange : MonoBehaviour
 		ActCommon();
 		// The sweep projectile comes from the pool, starts at the tower and takes the aimed line's
 		// rotation.
-		GameObject @object = GameObjectPool.Instance.GetObject("force_sweep");
-		@object.GetComponent<Bullet_Base>().Init();
-		@object.transform.position = Tower.Instance.transform.position;
-		@object.transform.rotation = LineRangeTra.rotation;
+		GameObject sweep = GameObjectPool.Instance.GetObject("force_sweep");
+		sweep.GetComponent<Bullet_Base>().Init();
+		sweep.transform.position = Tower.Instance.transform.position;
+		sweep.transform.rotation = LineRangeTra.rotation;
 	}
 
 	private void LookAt2D(Transform tra, Vector3 target)
 	{
-		Vector3 vector = tra.InverseTransformPoint(target);
-		vector.Normalize();
-		// 57.29578 converts radians to degrees; atan2(x, y) of the target in the line's local
-		// space gives its angle, and the line turns by 90 minus its absolute value, so a target
-		// straight along local +x gives 90 and no turn.
-		float z = Mathf.Atan2(vector.x, vector.y) * 57.29578f;
+		Vector3 direction = tra.InverseTransformPoint(target);
+		direction.Normalize();
+		// atan2(x, y) of the target in the line's local space gives its angle, and the line turns
+		// by 90 minus its absolute value, so a target straight along local +x gives 90 and no turn.
+		float z = Mathf.Atan2(direction.x, direction.y) * Mathf.Rad2Deg;
 		z = 90f - Mathf.Abs(z);
 		tra.Rotate(0f, 0f, z);
 	}
@@ -248,6 +247,6 @@ public class SkillRange : MonoBehaviour
 		// Assigning null drops every MouseUpAction subscriber, not only this class's release
 		// handler.
 		InputManager.Instance.MouseUpAction = null;
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }
