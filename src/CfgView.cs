@@ -76,12 +76,12 @@ public class CfgView : BaseView
         SoundEffSlider.value = SV / 100f;
         BGMManager.Instance.StopPlayFade(true);
         var cmd = ConfigManager.Instance;
-        int ln = (int)PlayerData.Instance.GetPlayerData(Eu_PlayerData.Language);
+        int ln = PlayerData.Instance.GetPlayerData(Eu_PlayerData.Language);
         CreditTittleText.text = cmd.GetLanguageText(Eu_Text.CreditTittle, ln);
         CreditText.text = string.Format("{0}:\nSam Carter\n\n{1}:\nSam Carter\n\n{2}:\nLa libellule by Nightveil(c) copyright 2017 Licensed under a Creative Commons Attribution(3.0) license." +
             "http://music.example/files/artist/57104 ", cmd.GetLanguageText(Eu_Text.Programme, ln), cmd.GetLanguageText(Eu_Text.Art, ln), cmd.GetLanguageText(Eu_Text.Music, ln));
         VolumeText.gameObject.SetActive(false);
-        int diff = (int)PlayerData.Instance.GetPlayerData(Eu_PlayerData.Difficulty);
+        int diff = PlayerData.Instance.GetPlayerData(Eu_PlayerData.Difficulty);
         bool a = diff == 0;
         DToggle[0].isOn = a;
         DToggle[1].isOn = !a;

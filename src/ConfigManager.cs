@@ -97,7 +97,7 @@ public class ConfigManager
         //把100看成消耗了100元 看要这么多砖的话 剩余多少钱
         float Coin = (SkillUpgradeBase * skillNumber) / denominator;
         //计算递增量
-        float radio = (float)state / (float)statePLun;
+        float radio = (float)state / statePLun;
         int plun = (int)radio;//第几轮
         for (int i = 0; i < state - statePLun*plun; i++)
         {
@@ -269,7 +269,7 @@ public class ConfigManager
     public int GetSkillGridNumber()
     {
         int true_state = PlayerData.Instance.GetPlayerData(Eu_PlayerData.TrueGameState);
-        int result = true_state / SkillGridIncrease + 2;
+        int result = true_state / SkillGridIncrease + StartSkillGridNumber;
         if (result > MaxSkillGrid)
         {
             result = MaxSkillGrid;
@@ -486,10 +486,10 @@ public class SkillAttr
         list[0] = new Param(v1, 0.2f, m1);
         if (data == Eu_PlayerData.SlowDownLevel)
         {
-            list[0].Increase = (list[0].Max - list[0].Value) / (list[0].Value * 7);
+            list[0].Increase = (list[0].Max - list[0].Value) / (list[0].Value * ConfigManager.MaxSkillLevel);
         }
         list[1] = new Param(v2, 0, m2);
-        list[1].Increase = (list[1].Max - list[1].Value) / (list[1].Value * 7);
+        list[1].Increase = (list[1].Max - list[1].Value) / (list[1].Value * ConfigManager.MaxSkillLevel);
 
         MaxLevel = 0;
         // A cap exists only when both maxima are set, which here means SlowDown and ArcaneWall. It

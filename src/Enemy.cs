@@ -103,13 +103,13 @@ public class Enemy : MonoBehaviour
         }
 
         var PlayerState = PlayerData.Instance.GetPlayerData(Eu_PlayerData.CurrentGameState);
-        Max_HP = HP = (int)(OriginalHP * (1 + PlayerState * 0.05f));
+        Max_HP = HP = (int)(OriginalHP * (1 + PlayerState * ConfigManager.HPIncreasePerState));
         EnemyManager.AddEnemy(this);
     }
 
     void SetLifeBarValue()
     {
-        float value = (float)HP/ (float)Max_HP;
+        float value = (float)HP/ Max_HP;
         life_bar.SetValue(value);
     }
 

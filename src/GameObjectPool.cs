@@ -34,7 +34,7 @@ public class GameObjectPool : MonoBehaviour
 
     public Sprite GetSkillBackGroundIcon(Eu_SkillName id)
     {
-        if ((int)id <= 5)
+        if (id <= Eu_SkillName.ShuRiKen)
             return SkillBackGroundIcon[0];
         return SkillBackGroundIcon[1];
     }

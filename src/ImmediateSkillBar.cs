@@ -4,7 +4,7 @@ public class ImmediateSkillBar : SkillBar
 {
     internal override void InitCallBack(int i,SkillBarItem si)
     {
-        si.SetSkillName((Eu_SkillName)(i+1),Eu_SkillFireType.Immediate);
+        si.SetSkillName(Eu_SkillName.Fire + i,Eu_SkillFireType.Immediate);
         item_list[i] = si;
     }
 }

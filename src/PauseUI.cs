@@ -8,6 +8,6 @@ public class PauseUI : MonoBehaviour
     /// <param name="value"></param>
 	public void PauseChange(int value)
     {
-        Time.timeScale = (int)value;
+        Time.timeScale = value;
     }
 }

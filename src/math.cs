@@ -38,7 +38,7 @@ public class math : MonoBehaviour
         }
 
         float one_skill_coin_1 = (float)OneSkillCoin * skillNumber / value;
-        float  one_skill_coin_n = (float)state / (float)statePLun;
+        float  one_skill_coin_n = (float)state / statePLun;
         int all_lun = (int)one_skill_coin_n;
 
         for (int i = 0; i < state - statePLun * all_lun; i++)
