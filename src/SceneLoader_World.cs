@@ -64,7 +64,7 @@ public static partial class SceneLoader
         slow.SetActive(false);
         range.SlowDown = slow.AddComponent<SlowDown>();
         range.SlowDown.LifeTime = 5;
-        Make("ring", slow.transform, "slow_down_ring").AddComponent<script1>().RoSpeed = 90;
+        Make("ring", slow.transform, "slow_down_ring").AddComponent<SelfRotate>().RoSpeed = 90;
 
         GameObject arcane = Make("ArcaneWall", null, "arcane_wall");
         arcane.SetActive(false);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class script1 : MonoBehaviour
+public class SelfRotate : MonoBehaviour
 {
 
     public float RoSpeed;
