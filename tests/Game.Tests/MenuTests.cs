@@ -1,4 +1,4 @@
-// Issues 3 and 4: the start opens the menu; stage choice, upgrades, pages, locks, equipping, language, shop.
+// The start opens the menu; stage choice, upgrades, pages, locks, equipping, language, shop.
 using Xunit;
 using static GameRun;
 

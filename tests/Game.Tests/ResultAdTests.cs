@@ -1,4 +1,4 @@
-// Issue 9: the result view's rewarded ad after a win; no network, no ad ready, and NOAD.
+// The result view's rewarded ad after a win; no network, no ad ready, and NOAD.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// The first commit's rules the menu and the stages rest on: ConfigManager, PlayerData, SkillAttr.
+// The rules the menu and the stages rest on: ConfigManager, PlayerData, SkillAttr.
 // Expected values: the examples in the code's comments, or worked by hand from the rule; all checked by running.
 using Xunit;
 using static GameRun;

@@ -1,4 +1,4 @@
-// Issue 8: the settings view (pause, sliders, difficulty, credits, return, menu) and the speed buttons.
+// The settings view (pause, sliders, difficulty, credits, return, menu) and the speed buttons.
 using UnityEngine;
 using Xunit;
 using static GameRun;

@@ -1,4 +1,4 @@
-// Skills in a stage (issue 6): the bars and drops, immediate skills, aimed skills.
+// Skills in a stage: the bars and drops, immediate skills, aimed skills.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Playing a stage (issue 5): spawning and the tower, the enemies' kinds, winning, losing, progress kept.
+// Playing a stage: spawning and the tower, the enemies' kinds, winning, losing, progress kept.
 using System;
 using System.Globalization;
 using System.Linq;

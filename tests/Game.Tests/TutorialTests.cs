@@ -1,4 +1,4 @@
-// The tutorial stage (issue 7), played on a fresh save as a new player would.
+// The tutorial stage, played on a fresh save as a new player would.
 using System.Linq;
 using UnityEngine;
 using Xunit;
