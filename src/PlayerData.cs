@@ -75,13 +75,13 @@ public class PlayerData
 			Debug.Log("难度" + num);
 		}
 		PlayerPrefs.SetInt(data.ToString(), num);
-		if (!notify_list.TryGetValue(data, out var value))
+		if (!notify_list.TryGetValue(data, out var acts))
 		{
 			return;
 		}
-		foreach (Action item in value)
+		foreach (Action act in acts)
 		{
-			item();
+			act();
 		}
 	}
 
@@ -110,11 +110,11 @@ public class PlayerData
 	public void NotifyWhenDataChange(Eu_PlayerData data, Action act)
 	{
 		// Adding the same delegate twice only logs, so each listener runs once per write.
-		if (notify_list.TryGetValue(data, out var value))
+		if (notify_list.TryGetValue(data, out var acts))
 		{
-			if (!value.Contains(act))
+			if (!acts.Contains(act))
 			{
-				value.Add(act);
+				acts.Add(act);
 			}
 			else
 			{
@@ -123,17 +123,17 @@ public class PlayerData
 		}
 		else
 		{
-			value = new List<Action>();
-			value.Add(act);
-			notify_list.Add(data, value);
+			acts = new List<Action>();
+			acts.Add(act);
+			notify_list.Add(data, acts);
 		}
 	}
 
 	public void UnNotifyWhenDataChange(Eu_PlayerData data, Action act)
 	{
-		if (notify_list.TryGetValue(data, out var value) && value.Contains(act))
+		if (notify_list.TryGetValue(data, out var acts) && acts.Contains(act))
 		{
-			value.Remove(act);
+			acts.Remove(act);
 		}
 	}
 
